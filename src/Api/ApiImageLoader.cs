@@ -1,0 +1,9 @@
+namespace NordaLix.Api
+{
+	public abstract class ApiImageLoader
+	{
+		protected ApiImageLoader()
+		{
+		}
+	}
+}

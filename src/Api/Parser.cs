@@ -1,0 +1,9 @@
+namespace NordaLix.Api
+{
+	public class Parser
+	{
+		public Parser()
+		{
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace NordaLix.UI
+{
+    public abstract class ListRenderer : PageRenderer
+    {
+    }
+}

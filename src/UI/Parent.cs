@@ -1,0 +1,21 @@
+using System.Threading.Tasks;
+using NordaLix.Api;
+using NordaLix.UI.Theme;
+using Xamarin.Forms;
+
+namespace NordaLix.UI
+{
+    public abstract class Parent
+    {
+        // To Overwrite HandleLinks value in open behavior
+        public long HandleLinks { get; set; } = NordaLix.OPEN_DEFAULT;
+
+        public abstract bool FirstOpen();
+        public virtual Page Page { get; }
+
+        public async Task<bool> Open(Item item) { bool value = await Open(item, NordaLix.Design); return value; }
+        public async Task<bool> Open(Item item, Design design) { bool value = await Open(item, design, null); return value; }
+        public virtual async Task<bool> Open(Item item, Design design, UI.Renderer renderer) { return false; }
+        public virtual async Task<bool> Refresh(Page page, Item item, Design design, UI.Renderer renderer) { return false; }
+    }
+}

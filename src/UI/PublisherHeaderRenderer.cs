@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using NordaLix.Api;
+using NordaLix.Api.iTunes;
+using NordaLix.UI.Theme;
+using NordaLix.Utils;
+using Xamarin.Forms;
+
+namespace NordaLix.UI
+{
+    public class PublisherHeaderRenderer : HeaderRenderer
+    {
+        public int Width { get; set; } = 320;
+        public int Margin { get; set; } = 10;
+
+        public PublisherHeaderRenderer()
+        {
+            StaticHeader = false;
+        }
+
+        public override long CanRender(Item item, long index)
+        {
+            return item is AppPublisher ? Priority : -1;
+        }
+
+        public override View GetHeaderView(Item item, Parent parent, Page page, Design design)
+        {
+            var parentStack = new StackLayout
+            {
+                Orientation = StackOrientation.Vertical,
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                BackgroundColor = Color.Transparent,
+            };
+            var stack = new StackLayout
+            {
+                Orientation = StackOrientation.Vertical,
+                HorizontalOptions = LayoutOptions.Center,
+                WidthRequest = Width,
+                BackgroundColor = Color.Transparent
+            };
+            parentStack.Children.Add(stack);
+            if (!StringUtils.Blank(item.Body))
+            {
+                var label = new Label
+                {
+                    Text = item.Body,
+                    HorizontalOptions = LayoutOptions.CenterAndExpand,
+                    VerticalOptions = LayoutOptions.Start,
+                    BackgroundColor = Color.Transparent,
+                    TextColor = design.TitleColor,
+                    Margin = new Thickness(10, 10, 10, 10)
+                };
+                stack.Children.Add(label);
+            }
+            if (item is AppPublisher)
+            {
+                var publisher = (AppPublisher)item;
+                var width = (Width - Margin) / 2;
+                StackLayout inner = null;
+                foreach (KeyValuePair<String, EventHandler> button in publisher.Buttons)
+                {
+                    var KeyButton = UIUtils.Button(button.Key, design);
+                    KeyButton.WidthRequest = 120;
+                    KeyButton.Margin = inner == null ? new Thickness(0, 0, Margin, 0) : new Thickness(Margin, 0, 0, 0);
+                    KeyButton.HorizontalOptions = inner == null ? LayoutOptions.StartAndExpand : LayoutOptions.EndAndExpand;
+                    KeyButton.Clicked += button.Value;
+                        
+                    if (inner == null)
+                    {
+                        inner = new StackLayout
+                        {
+                            Orientation = StackOrientation.Horizontal,
+                            HorizontalOptions = LayoutOptions.Center,
+                            VerticalOptions = LayoutOptions.Start,
+                            Margin = new Thickness(0, Margin, Margin, Margin)
+                        };
+                        stack.Children.Add(inner);
+                        inner.Children.Add(KeyButton);
+                    }
+                    else
+                    {
+                        inner.Children.Add(KeyButton);
+                        inner = null;
+                    }
+                }
+            }
+
+            return parentStack;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+/*
+ * Image source handler that resolves an ApiImageSource asynchronously into a standard Forms
+ * ImageSource. It then lets Xamarin's ImageLoaderSourceHandler turn that into an Android Bitmap.
+ */
+using System.Threading.Tasks;
+using Android.Content;
+using Android.Graphics;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace NordaLix.Xamarin
+{
+    public class ApiImageSourceHandler : IImageSourceHandler
+    {
+        public async Task<Bitmap> LoadImageAsync(
+                                    ImageSource imagesource, Context context,
+                                    System.Threading.CancellationToken cancelationToken = default)
+        {
+            // The cast throws InvalidCastException if any other ImageSource type reaches this
+            // handler.
+            ApiImageSource GetImageSource = (ApiImageSource)imagesource;
+            ImageLoaderSourceHandler ImageSource = new ImageLoaderSourceHandler();
+            global::Xamarin.Forms.ImageSource ImageLoadResult = await GetImageSource.GetImageSource();
+
+            return await ImageSource.LoadImageAsync(ImageLoadResult, context, cancelationToken);
+        }
+    }
+}
