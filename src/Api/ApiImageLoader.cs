@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+
 namespace NordaLix.Api
 {
 	public abstract class ApiImageLoader
@@ -5,5 +7,8 @@ namespace NordaLix.Api
 		protected ApiImageLoader()
 		{
 		}
+
+		// resolves an API.Extension:// address into a plain image address
+		public abstract Task<string> LoadImage(string url);
 	}
 }

@@ -7,6 +7,8 @@ namespace NordaLix.UI
 {
     public abstract class Renderer
     {
+        public const long NONE = -1; // cannot render, below every priority
+
         public long Priority { get; set; } = 1;
         
         public long CanRender(Item item) { return CanRender(item, -1); }

@@ -16,7 +16,7 @@ namespace NordaLix.Utils
         public static string BRXXX = @"<br></br>";
         public static string LINE = "\n";
 
-        public static string RemoveBreaks(string html)
+        public static string RemoveBreaks(this string html)
         {
             // "<br></br>" is replaced first; if "<br>" went first it would leave a stray "</br>"
             // that no later step matches. Matching is case-sensitive.
@@ -75,7 +75,7 @@ namespace NordaLix.Utils
             return @"<iframe src=""" + url + @""" frameborder=""0"" allowfullscreen></iframe>";
         }
 
-        public static string DecodeHtml(string s)
+        public static string DecodeHtml(this string s)
         {
             // Breaks become newlines before tags are stripped, so they survive. Entities are
             // decoded last, so text such as "&lt;b&gt;" ends as a literal "<b>" instead of being

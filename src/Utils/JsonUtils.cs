@@ -69,7 +69,7 @@ namespace NordaLix.Utils
             return GetString ((JObject)json, key);
         }
 
-        public static string GetString(JObject json, string key) {
+        public static string GetString(this JObject json, string key) {
             if(json != null && json.GetValue (key) is JValue) {
                 return ((JValue)json.GetValue (key)).Value?.ToString ();
             } else {
@@ -81,7 +81,7 @@ namespace NordaLix.Utils
             return GetLong ((JObject)json, key);
         }
 
-        public static long GetLong(JObject json, string key) {
+        public static long GetLong(this JObject json, string key) {
             return (long)GetValue (json, key);;
         }
 
@@ -117,7 +117,7 @@ namespace NordaLix.Utils
             return GetArray ((JObject)json, key);
         }
 
-        public static JArray GetArray(JObject json, string key) {
+        public static JArray GetArray(this JObject json, string key) {
             return (JArray)json.GetValue (key);
         }
 
@@ -125,7 +125,7 @@ namespace NordaLix.Utils
             return GetObject ((JObject)json, key);
         }
 
-        public static JObject GetObject(JObject json, string key) {
+        public static JObject GetObject(this JObject json, string key) {
             return (JObject)json.GetValue (key);
         }
 
@@ -141,7 +141,7 @@ namespace NordaLix.Utils
             }
         }
 
-        public static HashMap<string,object> ToDictionary(JObject json) {
+        public static HashMap<string,object> ToDictionary(this JObject json) {
             HashMap<string,object> dict = new HashMap<string, object> ();
             foreach (JProperty pair in (IEnumerable<JToken>)json) {
                 dict.Add (pair.Name, ToObject (pair.Value));

@@ -1,6 +1,6 @@
 /*
  * Builds embedded resource names under NordaLix.NAME + ".Resources.". GetImage appends the file
- * name directly to IMAGES and hands the result to NordaLix.GetImage.
+ * name to IMAGES ("NordaLix.Resources.Images.") and hands the result to NordaLix.GetImage.
  */
 using Xamarin.Forms;
 
@@ -9,7 +9,7 @@ namespace NordaLix.Utils
     public static class Resources
     {
         public static string RESOURCES = NordaLix.NAME + ".Resources.";
-        public static string IMAGES = RESOURCES + "Images";
+        public static string IMAGES = RESOURCES + "Images.";
 
         public static string GetResource(string file)
         {

@@ -11,7 +11,7 @@ namespace NordaLix.Utils
             return (string)(Math.Pow (10, characters) + value).ToString ().Substring (1);
         }
 
-        public static bool Blank (string s)
+        public static bool Blank (this string s)
         {
             return (s == null) || (s == "");
         }

@@ -11,6 +11,8 @@ using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(NordaLix.Xamarin.AdvancedTableView), typeof(NordaLix.Xamarin.AdvancedTableViewRenderer))]
+
 namespace NordaLix.Xamarin
 {
     public class AdvancedTableViewRenderer : TableViewRenderer

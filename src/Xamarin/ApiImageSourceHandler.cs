@@ -8,6 +8,8 @@ using Android.Graphics;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportImageSourceHandler(typeof(NordaLix.Xamarin.ApiImageSource), typeof(NordaLix.Xamarin.ApiImageSourceHandler))]
+
 namespace NordaLix.Xamarin
 {
     public class ApiImageSourceHandler : IImageSourceHandler

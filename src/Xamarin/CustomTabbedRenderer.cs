@@ -7,6 +7,8 @@ using Android.App;
 using Android.Content;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.TabbedPage), typeof(NordaLix.Xamarin.CustomTabbedRenderer))]
+
 namespace NordaLix.Xamarin
 {
     public class CustomTabbedRenderer : TabbedRenderer

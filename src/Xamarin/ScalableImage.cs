@@ -4,7 +4,6 @@
 using Android.Content;
 using Android.Graphics;
 using Android.Views;
-using NordaLix.Components;
 using NordaLix.Xamarin;
 using Xamarin.Forms;
 

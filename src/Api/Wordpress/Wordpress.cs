@@ -61,7 +61,7 @@ namespace NordaLix.Api.Wordpress
 
 		public Item GetPosts()
 		{
-			return null;
+			return new WordpressPosts(this, POSTS);
 		}
 
 		public Item GetCategories()

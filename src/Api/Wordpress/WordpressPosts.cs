@@ -44,7 +44,8 @@ namespace NordaLix.Api.Wordpress
 		}
 
 		protected async Task<JArray> LoadList () {
-			JArray list = await LoadList ( 1 ) ;
+			Page = 1 ;
+			JArray list = await LoadList ( Page ) ;
 			return list ;
 		}
 

@@ -42,6 +42,7 @@ namespace NordaLix.Api.iTunes
 
         public void AddButton(string text, string url, Parent parent) {
             AddButton (text, async delegate (Object sender, EventArgs args) {
+                await NordaLix.Open(url, parent, NordaLix.Design);
             });
         }
 
