@@ -33,7 +33,7 @@ namespace NordaLix.Xamarin
                         string href = match.Groups[1].Value;
                         Span link = new Span { Text = match.Groups[2].Value.DecodeHtml(), TextColor = NordaLix.Design.LinkColor, TextDecorations = NordaLix.Design.LinkDecoration };
                         TapGestureRecognizer gesture = new TapGestureRecognizer();
-                        gesture.Tapped += (s, e) => LinkClicked?.Invoke(this, new ClickedEventArgs(1, href));
+                        gesture.Tapped += (s, e) => LinkClicked?.Invoke(this, new ClickedEventArgs(ButtonsMask.Primary, href));
                         link.GestureRecognizers.Add(gesture);
                         formatted.Spans.Add(link);
                         last = match.Index + match.Length;
