@@ -46,6 +46,7 @@ namespace NordaLix.Tests
             Forms.RuntimePlatform = Device.Android;
             Forms.Idiom = TargetIdiom.Phone;
             global::Xamarin.Essentials.Connectivity.Override = null;
+            _ = Server;
         }
 
         // What the stand-in prints while action runs.
