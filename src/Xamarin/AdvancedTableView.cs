@@ -1,7 +1,7 @@
 /*
  * TableView with the options the table component sets: separator visibility, hidden blank
  * headers, pull to refresh and infinite scrolling. MainView is the view that goes on the page:
- * with PullToRefresh, the table inside a RefreshView bound to the page's RefreshNotifier.
+ * with PullToRefresh, the table inside a RefreshView whose command is the page's RefreshNotifier's.
  */
 using System;
 using Xamarin.Forms;
@@ -34,8 +34,8 @@ namespace NordaLix.Xamarin
                     if (PullToRefresh)
                     {
                         RefreshView refresh = new RefreshView { Content = this, VerticalOptions = VerticalOptions };
+                        refresh.CommandParameter = refresh;
                         refresh.SetBinding(RefreshView.CommandProperty, nameof(RefreshNotifier.RefreshCommand));
-                        refresh.SetBinding(RefreshView.IsRefreshingProperty, nameof(RefreshNotifier.IsRefreshing));
                         mainView = refresh;
                     }
                 }

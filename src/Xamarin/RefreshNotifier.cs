@@ -1,38 +1,23 @@
 /*
- * What a pull-to-refresh RefreshView binds to: its command runs HandleRefresh, and IsRefreshing
- * goes back to false when that is done.
+ * What a pull-to-refresh RefreshView binds to: its command, given the RefreshView, runs
+ * HandleRefresh and then ends the view's refreshing.
  */
-using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 
 namespace NordaLix.Xamarin
 {
-    public abstract class RefreshNotifier : INotifyPropertyChanged
+    public abstract class RefreshNotifier
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        private bool isRefreshing;
-
-        public bool IsRefreshing
-        {
-            get { return isRefreshing; }
-            set
-            {
-                isRefreshing = value;
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsRefreshing)));
-            }
-        }
-
         public ICommand RefreshCommand
         {
             get
             {
-                return new Command(async () =>
+                return new Command<RefreshView>(async refresh =>
                 {
                     await HandleRefresh();
-                    IsRefreshing = false;
+                    refresh.IsRefreshing = false;
                 });
             }
         }

@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Diagnostics.Tracing;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -362,45 +363,33 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    // Counts HttpClient requests in flight (from its diagnostic events), so that Show waits for loads.
-    internal static class HttpWatch
+    // Counts HttpClient requests in flight (from the events of its System.Net.Http event source), so
+    // that Show waits for loads.
+    internal sealed class HttpWatch : EventListener
     {
         private static int requests;
-        private static IDisposable subscription;
+        private static HttpWatch instance;
 
         public static int Requests => requests;
 
         public static void Start()
         {
-            subscription = subscription ?? DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
-            {
-                if (listener.Name == "HttpHandlerDiagnosticListener")
-                {
-                    listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
-                    {
-                        if (e.Key.EndsWith(".Start") || e.Key.EndsWith(".Stop"))
-                        {
-                            Interlocked.Add(ref requests, e.Key.EndsWith(".Start") ? 1 : -1);
-                        }
-                    }), name => name.StartsWith("System.Net.Http.HttpRequestOut"));
-                }
-            }));
+            instance = instance ?? new HttpWatch();
         }
 
-        private class Observer<T> : IObserver<T>
+        protected override void OnEventSourceCreated(EventSource source)
         {
-            private readonly Action<T> next;
-
-            public Observer(Action<T> next) => this.next = next;
-
-            public void OnNext(T value) => next(value);
-
-            public void OnCompleted()
+            if (source.Name == "System.Net.Http")
             {
+                EnableEvents(source, EventLevel.Informational);
             }
+        }
 
-            public void OnError(Exception error)
+        protected override void OnEventWritten(EventWrittenEventArgs e)
+        {
+            if (e.EventName == "RequestStart" || e.EventName == "RequestStop")
             {
+                Interlocked.Add(ref requests, e.EventName == "RequestStart" ? 1 : -1);
             }
         }
     }

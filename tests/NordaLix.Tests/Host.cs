@@ -4,8 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Xamarin.Forms;
-
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+using Xamarin.Forms.Platform.Android;
 
 namespace NordaLix.Tests
 {
@@ -64,6 +63,23 @@ namespace NordaLix.Tests
                 Console.SetOut(console);
             }
             return writer.ToString();
+        }
+
+        // Shows page as an app's MainPage on the stand-in's screen.
+        public static Screen Open(Page page)
+        {
+            return new Screen(new Application { MainPage = page });
+        }
+
+        // What the stand-in prints while the screen carries out command, then the page it shows.
+        public static string Do(Screen screen, string command)
+        {
+            string shown = null;
+            return Printed(() =>
+            {
+                screen.Do(command);
+                shown = screen.Show();
+            }) + shown;
         }
 
         // Waits for the app's asynchronous loads.
