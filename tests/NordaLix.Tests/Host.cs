@@ -45,6 +45,7 @@ namespace NordaLix.Tests
             Forms.RuntimePlatform = Device.Android;
             Forms.Idiom = TargetIdiom.Phone;
             global::Xamarin.Essentials.Connectivity.Override = null;
+            NordaLix.Design = new UI.Theme.LightTheme();
             _ = Server;
         }
 

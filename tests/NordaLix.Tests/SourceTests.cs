@@ -145,6 +145,29 @@ namespace NordaLix.Tests
         }
 
         [Fact]
+        public void AppPublisherElsewhereListsiTunesAppsAndButtonsOpen()
+        {
+            global::Xamarin.Forms.Forms.RuntimePlatform = global::Xamarin.Forms.Device.iOS;
+            AppPublisher publisher = new OblaVelPublisher();
+            Assert.IsType<iTunesLookup>(publisher.ChildItem);
+            UI.NavParent nav = new UI.NavParent();
+            publisher.AddButton("Docs", "http://docs.example/", nav);
+            nav.Open(publisher);
+            global::Xamarin.Forms.Platform.Android.Screen screen = Open(nav.Page);
+            string page = screen.Show();
+            Assert.Contains("1. [button Website] · [button Support] · [button Terms] · [button Privacy] · [button Docs]", page);
+            Assert.Contains("2. [image " + Server + "/images/app-1432600004.png] · Calm Mornings · Gentle routines for a slow start.", page);
+            Assert.Contains("5. [image " + Server + "/images/app-1432600001.png] · Tide Tracker", page);
+            Assert.All(publisher.Children, app => Assert.IsType<UI.AppCellRenderer>(NordaLix.GetCellRenderer(app, 0)));
+
+            Assert.Contains("OpenUri: " + publisher.Children[0].Link, Do(screen, "tap 2"));
+            Assert.StartsWith("https://apps.apple.com/", publisher.Children[0].Link);
+            Assert.Contains("OpenUri: http://www.oblavel.com", Do(screen, "button Website"));
+            nav.HandleLinks = NordaLix.OPEN_WEBVIEW;
+            Assert.Contains("[web http://docs.example/]", Do(screen, "button Docs"));
+        }
+
+        [Fact]
         public void iTunesItemReadsArtistSoftwareAndCollection()
         {
             iTunesItem artist = new iTunesItem(JObject.Parse(@"{""resultCount"":2,""results"":[

@@ -77,14 +77,14 @@ namespace NordaLix.Tests
         }
 
         [Fact]
-        public void NetUtilsNeedsTheInternet()
+        public async System.Threading.Tasks.Task NetUtilsNeedsTheInternet()
         {
             string url = Server + "/wp-json/wp/v2/posts";
-            Assert.StartsWith("[", NetUtils.GetString(url).Result);
+            Assert.StartsWith("[", await NetUtils.GetString(url));
             global::Xamarin.Essentials.Connectivity.Override = global::Xamarin.Essentials.NetworkAccess.Local;
-            Exception e = Assert.ThrowsAny<Exception>(() => NetUtils.GetString(url).GetAwaiter().GetResult());
+            Exception e = await Assert.ThrowsAnyAsync<Exception>(() => NetUtils.GetString(url));
             Assert.Equal(NetUtils.NOCONNECTION, e.Message);
-            e = Assert.ThrowsAny<Exception>(() => NetUtils.Connect(url).GetAwaiter().GetResult());
+            e = await Assert.ThrowsAnyAsync<Exception>(() => NetUtils.Connect(url));
             Assert.Equal("No Internet Connection", e.Message);
         }
 

@@ -13,6 +13,7 @@ namespace NordaLix.Tests
     {
         static TeldaNia app;
         static Page page;
+        static UI.Theme.Design design;
 
         // The configured TeldaNia, started once as the app starts it.
         static Page App()
@@ -36,7 +37,9 @@ namespace NordaLix.Tests
                     }
                 };
                 page = app.Init(typeof(YouTubeTests).Assembly);
+                design = NordaLix.Design;
             }
+            NordaLix.Design = design;
             return page;
         }
 
