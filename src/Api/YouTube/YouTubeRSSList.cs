@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Xml;
@@ -55,10 +54,6 @@ namespace NordaLix.Api.YouTube {
 				} ) ;
 			}
 			Raw = xml ;
-		}
-
-		public override async Task<List<Item>> GetNextChildrenImplementation () {
-			return new List<Item> () ;
 		}
 	}
 }
