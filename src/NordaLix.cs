@@ -364,7 +364,7 @@ namespace NordaLix
                 if (ImageLoaders.ContainsKey(prefix))
                 {
                     string file = await ImageLoaders[prefix].LoadImage(url);
-                    CachedImages.Add(url, file);
+                    CachedImages[url] = file;
 
                     return file;
                 }

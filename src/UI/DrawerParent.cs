@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using NordaLix.Api;
 using NordaLix.UI.Theme;
@@ -80,9 +81,23 @@ namespace NordaLix.UI
 
         public async Task<bool> Display(Item item, Renderer renderer, ContentPage page, Design design)
         {
-            await NordaLix.Load(item);
-            page.Content = NordaLix.Render(item, this, page, design, renderer);
-            return (true);
+            try
+            {
+                await NordaLix.Load(item);
+                page.Content = NordaLix.Render(item, this, page, design, renderer);
+                return (true);
+            }
+            catch (Exception e)
+            {
+                page.Content = new RetryRenderer(renderer) {Error = e.Message}.Render(item, this, page, design);
+                return (false);
+            }
+        }
+
+        public override async Task<bool> Refresh(Page page, Item item, Design design, Renderer renderer)
+        {
+            item.Clear();
+            return await Display(item, renderer, (ContentPage)page, design);
         }
 
         public override async Task<bool> Open(Item item, Design design, Renderer renderer)
@@ -92,7 +107,8 @@ namespace NordaLix.UI
                 ContentPage masterPage = MasterPage(item.Title);
                 Master = MasterNav(masterPage);
                 Drawer.IsPresented = false;
-                Display(item, renderer, masterPage, NordaLix.ContrastDesign);
+                if (!await Display(item, renderer, masterPage, NordaLix.ContrastDesign))
+                    return (false);
 
                 if (item.Children.Count > 0)
                 {
@@ -105,7 +121,7 @@ namespace NordaLix.UI
             {
                 ContentPage masterPage = MasterPage(item.Title);
                 Master.PushAsync(masterPage);
-                Display(item, renderer, masterPage, NordaLix.ContrastDesign);
+                return await Display(item, renderer, masterPage, NordaLix.ContrastDesign);
             }
             else
             {

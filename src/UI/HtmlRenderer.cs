@@ -8,7 +8,7 @@ namespace NordaLix.UI
 {
     public class HtmlRenderer : PageRenderer
     {
-        public String Style { get; set; } = "* { font-style: sans-serif; }";
+        public String Style { get; set; } = "* { font-family: sans-serif; }";
         
         public override long CanRender(Item item, long index)
         {

@@ -144,7 +144,7 @@ namespace NordaLix.UI
 
             if (BodyLines > 0)
             {
-                bodyLabel.HeightRequest = BodyLines * TitleFont.FontSize * DEFAULTLINEHEIGHT * Design.LineHeight;
+                bodyLabel.HeightRequest = BodyLines * BodyFont.FontSize * DEFAULTLINEHEIGHT * Design.LineHeight;
             }
 
             StackLayout textStack = new StackLayout { HorizontalOptions = global::Xamarin.Forms.LayoutOptions.StartAndExpand, VerticalOptions = global::Xamarin.Forms.LayoutOptions.StartAndExpand, BackgroundColor = Design.TextBackgroundColor, Padding = Design.TextMargin, Spacing = 0 };
@@ -251,8 +251,8 @@ namespace NordaLix.UI
             }
             else if(Height > 0) // Height set (Request)
             {
-                aspectFrame.WidthRequest = Height;
-                aspectFrame.MinimumWidthRequest = Height;
+                aspectFrame.HeightRequest = Height;
+                aspectFrame.MinimumHeightRequest = Height;
 
                 aspectFrame.AspectView.PercentageHeight = 100;
             }

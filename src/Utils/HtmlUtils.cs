@@ -54,9 +54,8 @@ namespace NordaLix.Utils
             var green = (int)(color.G * 255);
             var blue = (int)(color.B * 255);
             var alpha = (int)(color.A * 255);
-            // Alpha comes first, giving #AARRGGBB, so an alpha of 0 gives "#00" followed by the
-            // color.
-            var hex = String.Format("#{0:X2}{1:X2}{2:X2}{3:X2}",  alpha, red, green, blue);
+            // Alpha comes last, giving CSS's #RRGGBBAA, so an alpha of 0 ends in "00".
+            var hex = String.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", red, green, blue, alpha);
             return hex;
         }
 

@@ -14,6 +14,9 @@ namespace NordaLix.Utils
     public static class JsonUtils
     {
         public static bool Equal(JToken token, Object value) {
+            if (!(token is JValue) || ((JValue)token).Value == null) {
+                return false;
+            }
             if ((token.GetType () == typeof (JValue)
                  && ((JValue)token).Value.GetType () == typeof (string)
                  && ((JValue)token).Value.Equals (value))
@@ -59,7 +62,7 @@ namespace NordaLix.Utils
                 foreach (JToken token in remove) {
                     array.Remove (token);
                 }
-                return array.Count;
+                return remove.Count;
             } else {
                 return 0;
             }
@@ -82,7 +85,7 @@ namespace NordaLix.Utils
         }
 
         public static long GetLong(this JObject json, string key) {
-            return (long)GetValue (json, key);;
+            return Convert.ToInt64 (GetValue (json, key));
         }
 
         public static double GetDouble(JToken json, string key) {
@@ -90,7 +93,7 @@ namespace NordaLix.Utils
         }
 
         public static double GetDouble(JObject json, string key) {
-            return (double)GetValue (json, key);;
+            return Convert.ToDouble (GetValue (json, key));
         }
 
         public static bool GetBool(JToken json, string key) {
@@ -98,7 +101,7 @@ namespace NordaLix.Utils
         }
 
         public static bool GetBool(JObject json, string key) {
-            return (bool)GetValue (json, key);;
+            return Convert.ToBoolean (GetValue (json, key));
         }
 
         public static object GetValue(JToken json, string key) {

@@ -16,13 +16,13 @@ namespace NordaLix.Utils
 
         public static string HyperlinkEmails(string s)
         {
-            Regex x = new Regex(@"([\s]|^)([a-zA-Z_0-9.-]+\@[a-zA-Z_0-9.-]+\.\w+)([\s]|$)", RegexOptions.Compiled | RegexOptions.IgnoreCase);
-            return x.Replace(s, @"$1<a href=""mailto:$2"">$2</a>$3");
+            Regex x = new Regex(@"([\s]|^)([a-zA-Z_0-9.-]+\@[a-zA-Z_0-9.-]+\.\w+)(?=[\s]|$)", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+            return x.Replace(s, @"$1<a href=""mailto:$2"">$2</a>");
         }
 
         public static string HyperlinkLinks(string s)
         {
-            s = Regex.Replace(s, @"([\s]|^)(www\..*?|https?://.*?)([\s]|$)", @"$1<a href=""$2"">$2</a>$3");
+            s = Regex.Replace(s, @"([\s]|^)(www\..*?|https?://.*?)(?=[\s]|$)", @"$1<a href=""$2"">$2</a>");
             //fix www in the href links
             return Regex.Replace(s, @"href=""www\.", @"href=""http://www.");
         }

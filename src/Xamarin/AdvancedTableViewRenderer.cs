@@ -55,6 +55,7 @@ namespace NordaLix.Xamarin
         {
             try
             {
+                native.Scroll -= Scrolled;
                 native.Scroll += Scrolled;
             }
             catch (Exception ex)

@@ -28,6 +28,7 @@ namespace NordaLix.Xamarin
                 // Android allows only with the CALL_PHONE permission.
                 var intent = new Intent(Intent.ActionCall);
                 intent.SetData(Uri.Parse("tel:" + number));
+                intent.AddFlags(ActivityFlags.NewTask);
                 if(IsIntentAvailable(context, intent))
                 {
                     context.StartActivity(intent);

@@ -1,7 +1,8 @@
 /*
  * Stands in for the Android SDK's Context and what src/ reaches through it: intents, the package
  * manager, the telephony manager, the asset manager, Uri, Bundle and Bitmap. The stand-in device
- * is a phone: it can place calls, and a started intent is printed to the console.
+ * is a phone: it can place calls, and a started intent is printed to the console. As on a device,
+ * a context that is not an activity starts one only for an intent with the NewTask flag.
  */
 using System;
 using System.Collections.Generic;
@@ -19,8 +20,18 @@ namespace Android.Content
 
         public void StartActivity(Intent intent)
         {
+            if (!(this is Android.App.Activity) && (intent.Flags & ActivityFlags.NewTask) == 0)
+            {
+                throw new Android.Util.AndroidRuntimeException("Calling startActivity() from outside of an Activity context requires the FLAG_ACTIVITY_NEW_TASK flag.");
+            }
             Console.WriteLine("StartActivity: " + intent.Action + " " + intent.Data);
         }
+    }
+
+    [Flags]
+    public enum ActivityFlags
+    {
+        NewTask = 0x10000000
     }
 
     public class Intent
@@ -35,6 +46,14 @@ namespace Android.Content
         public string Action { get; }
 
         public Android.Net.Uri Data { get; private set; }
+
+        public ActivityFlags Flags { get; private set; }
+
+        public Intent AddFlags(ActivityFlags flags)
+        {
+            Flags |= flags;
+            return this;
+        }
 
         public Intent SetData(Android.Net.Uri data)
         {
@@ -104,6 +123,16 @@ namespace Android.Telephony
         public PhoneType PhoneType => PhoneType.Gsm;
 
         public static TelephonyManager FromContext(Android.Content.Context context) => new TelephonyManager();
+    }
+}
+
+namespace Android.Util
+{
+    public class AndroidRuntimeException : Exception
+    {
+        public AndroidRuntimeException(string message) : base(message)
+        {
+        }
     }
 }
 

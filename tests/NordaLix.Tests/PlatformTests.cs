@@ -24,6 +24,7 @@ namespace NordaLix.Tests
             public override async Task<string> LoadImage(string url)
             {
                 Calls++;
+                await Task.Delay(50);
                 return Server + "/images/" + url.Substring("test://".Length) + ".png";
             }
         }
@@ -67,6 +68,8 @@ namespace NordaLix.Tests
             Assert.NotEmpty(bitmap.Bytes);
             Assert.Equal(bitmap.Origin, (await handler.LoadImageAsync(api, global::Android.App.Application.Context)).Origin);
             Assert.Equal(1, loader.Calls);
+            string[] both = await Task.WhenAll(NordaLix.LoadImage("test://twice"), NordaLix.LoadImage("test://twice"));
+            Assert.Equal(both[0], both[1]);
             Assert.Null(await NordaLix.LoadImage("plain.png"));
         }
 

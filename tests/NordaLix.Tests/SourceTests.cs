@@ -114,6 +114,8 @@ namespace NordaLix.Tests
             Assert.Equal(SoundCloud.GetEmbedUrl(track.Link), track.EmbedUrl);
             Assert.Contains("<iframe src=\"https://w.soundcloud.com/player/", track.Embed);
             Assert.StartsWith(Server + "/images/", track.Icon);
+            Assert.True(await channel.ReLoadData());
+            Assert.Equal(3, channel.Children.Count);
 
             SoundCloudRSSChannel fromRss = new SoundCloudRSSChannel("x", SoundCloud.ChannelRSS("100000001"));
             Assert.Equal("Harbour Sounds", fromRss.Title);
@@ -199,6 +201,8 @@ namespace NordaLix.Tests
         public void iTunesUrlWithLimitAndSort()
         {
             iTunesItem lookup = new iTunesLookup("42", iTunes.FIELD_ID, iTunes.MEDIA_SOFTWARE);
+            lookup.SetLimit(5);
+            lookup.SetSortRecent(true);
             lookup.SetLimit(3);
             lookup.SetSortRecent(true);
             Assert.Equal(iTunes.ITUNES_URL + "/lookup?id=42&entity=software&limit=3&sort=recent", lookup.GetUrl());

@@ -141,6 +141,14 @@ namespace NordaLix.Tests
             string page = Do(screen, "tap Retry");
             Assert.Contains("2. ", page);
             Assert.DoesNotContain("Retry", page);
+
+            global::Xamarin.Essentials.Connectivity.Override = global::Xamarin.Essentials.NetworkAccess.None;
+            screen = Open(NordaLix.Drawer(new Wordpress(Server) { PerPage = 2 }.GetPosts()).Page);
+            Assert.Contains("No Internet Connection\nTap To Retry", Do(screen, "menu"));
+            global::Xamarin.Essentials.Connectivity.Override = null;
+            page = Do(screen, "tap Retry");
+            Assert.Contains("2. ", page);
+            Assert.DoesNotContain("Retry", page);
         }
 
         [Fact]
@@ -174,7 +182,7 @@ namespace NordaLix.Tests
         {
             StaticItem html = new StaticItem { html = "<p>Hi</p>" };
             WebView web = (WebView)NordaLix.Render(html, null, null, NordaLix.Design, new HtmlRenderer());
-            Assert.Equal("<html><head><style>* { font-style: sans-serif; }</style></head><body><p>Hi</p></body></html>", ((HtmlWebViewSource)web.Source).Html);
+            Assert.Equal("<html><head><style>* { font-family: sans-serif; }</style></head><body><p>Hi</p></body></html>", ((HtmlWebViewSource)web.Source).Html);
 
             StaticItem list = new StaticItem { Title = "Views", IsSingle = false };
             list.AddChild(new ViewsItem());

@@ -46,7 +46,7 @@ namespace NordaLix.Tests
             Assert.Equal("One\nTwo & <b>", "<p>One<br>Two</p> &amp; &lt;b&gt;".DecodeHtml());
             Assert.Equal("a<br />b", HtmlUtils.AddBreaks("a\nb"));
             Assert.Equal("#7F0000", HtmlUtils.ToHex(new Color(0.5, 0, 0)));
-            Assert.Equal("#00FF0000", HtmlUtils.ToHexTransparent(new Color(1, 0, 0, 0)));
+            Assert.Equal("#FF000000", HtmlUtils.ToHexTransparent(new Color(1, 0, 0, 0)));
             Assert.Contains("<body><b>x</b></body>", HtmlUtils.Wrap("<b>x</b>"));
             Assert.Equal(@"<iframe src=""u"" frameborder=""0"" allowfullscreen></iframe>", HtmlUtils.Iframe("u"));
         }
@@ -98,6 +98,10 @@ namespace NordaLix.Tests
             Assert.Null(json.GetString("missing"));
             Assert.Null(JsonUtils.GetString((JObject)null, "s"));
             Assert.Equal(3L, json.GetLong("n"));
+            Assert.Equal(3.0, JsonUtils.GetDouble(json, "n"));
+            Assert.Equal(0.0, JsonUtils.GetDouble(json, "missing"));
+            Assert.Equal(0L, json.GetLong("missing"));
+            Assert.False(JsonUtils.GetBool(json, "missing"));
             Assert.Equal(3, json.GetObject("o").GetArray("a").Count);
 
             HashMap<string, object> dict = json.ToDictionary();
@@ -111,6 +115,7 @@ namespace NordaLix.Tests
             Assert.True(JsonUtils.Contains(array, 2));
             Assert.True(JsonUtils.Contains(array, "1"));
             Assert.False(JsonUtils.Contains(new JArray("x"), "y"));
+            Assert.True(JsonUtils.Contains(JArray.Parse(@"[{""id"":2},[2],null,2]"), 2));
             Assert.Equal("7", JsonUtils.Find(array, "id", "7").GetString("id"));
             Assert.Equal(7L, JsonUtils.Find(array, "id", 7L).GetLong("id"));
             Assert.Null(JsonUtils.Find(array, "id", 8));
@@ -156,6 +161,7 @@ namespace NordaLix.Tests
             Assert.Throws<UriFormatException>(() => YouTube.GetVideoId("https://www.youtube.com/watch?list=PL1"));
             Assert.Throws<UriFormatException>(() => YouTube.GetVideoId("https://www.youtube.com/watch"));
             Assert.Throws<UriFormatException>(() => YouTube.GetVideoId("https://vimeo.com/1"));
+            Assert.Null(YouTube.GetVideoId(JObject.Parse(@"{""items"":[]}")));
             Assert.Equal("UUabc", YouTube.ChannelUploads("UCabc"));
             Assert.Null(YouTube.ChannelUploads("PLabc"));
             Assert.Equal("UCabc", YouTube.UploadsChannel("UUabc"));

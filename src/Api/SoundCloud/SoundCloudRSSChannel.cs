@@ -32,6 +32,7 @@ namespace NordaLix.Api.SoundCloud
 			Link = channel.SelectSingleNode("link").InnerText;
 
 			XmlNodeList items = channel.SelectNodes("item");
+			Children = null;
 			foreach (XmlNode item in items)
 			{
 				AddChild(new SoundCloudRSSTrack(item, manager));

@@ -175,6 +175,8 @@ namespace NordaLix.Api.YouTube {
 
 		public static string GetId ( JObject json ) {
 			JObject item = GetItem ( json ) ;
+			if ( item == null )
+				return null ;
 			JToken id = item.GetValue ( ID ) ;
 			if ( id is JObject ) {
 				JObject idobj = (JObject) id ;

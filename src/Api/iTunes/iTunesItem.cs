@@ -35,7 +35,7 @@ namespace NordaLix.Api.iTunes
 
         public void SetField(string key, string value) {
             if(value != null) {
-                fields.Add (key, value);
+                fields [key] = value;
             } else {
                 if (fields.ContainsKey (key)) {
                     fields.Remove (key);
