@@ -211,8 +211,7 @@ namespace NordaLix
           {
               await Load(item);
             
-              bool value = await parent.Open(item, design, new WebViewRenderer());
-              return value;
+              return await parent.Open(item, design, new WebViewRenderer());
           }
           else if (item.HandleLinks == OPEN_BROWSER || parent.HandleLinks == OPEN_BROWSER || HandleLinks == OPEN_BROWSER)
           {
@@ -223,8 +222,7 @@ namespace NordaLix
             return true;
           }
 
-          bool open = await parent.Open(item, design);
-          return open;
+          return await parent.Open(item, design);
         }
 
         public static Item CanOpen(string url)
@@ -240,8 +238,7 @@ namespace NordaLix
                 StaticItem item = new StaticItem();
                 item.Link = url;
 
-                bool value = await parent.Open(item, design, new WebViewRenderer());
-                return value;
+                return await parent.Open(item, design, new WebViewRenderer());
             }
             if (parent.HandleLinks == OPEN_BROWSER || HandleLinks == OPEN_BROWSER)
             {
@@ -250,12 +247,11 @@ namespace NordaLix
             }
             // else handle within default Behavior
 
-            Item ci = CanOpen(url);
+            Item urlItem = CanOpen(url);
             // opens link to any item
-            if (ci != null)
+            if (urlItem != null)
             {
-                bool item = await parent.Open(ci, design);
-                return item;
+                return await parent.Open(urlItem, design);
             }
             
             // If NordaLix Item opens this url, use it
@@ -265,8 +261,7 @@ namespace NordaLix
                 StaticItem webItem = new StaticItem();
                 webItem.Link = url;
 
-                bool value = await parent.Open(webItem, design, new WebViewRenderer());
-                return value;
+                return await parent.Open(webItem, design, new WebViewRenderer());
             }
             Xamarin.PlatformUtilsInterface.OpenUrl(url);
         
@@ -278,8 +273,7 @@ namespace NordaLix
             if (item.IsSearch)
                 return false;
             
-            bool value = await item.LoadData();
-            return value;
+            return await item.LoadData();
         }
 
         // Direct Render function, without Opening

@@ -31,7 +31,7 @@ namespace NordaLix.UI
                 {
                     return corners;
                 }
-                return (float)ImageWidth * iTunes.CORNERS;
+                return ImageWidth * iTunes.CORNERS;
             }
             set { corners = value; }
         }

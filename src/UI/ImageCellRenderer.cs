@@ -34,7 +34,6 @@ namespace NordaLix.UI
         {
             var summary = Summary == Design.FROMDESIGN ? design.CellBody : Summary;
             var owner = item.Owner != null ? item.Owner.Title : "";
-            var date = item.Created;
             var datec = item.Created.Ticks > 0 ? DateUtils.FormatRelative(item.Created) : "";
             if (summary == Design.NONE)
             {

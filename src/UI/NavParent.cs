@@ -144,8 +144,7 @@ namespace NordaLix.UI
         
         public override async Task<bool> HandleRefresh()
         {
-            bool success = await Parent.Refresh(Page, Item, Design, Renderer);
-            return (success);
+            return await Parent.Refresh(Page, Item, Design, Renderer);
         }
     }
 }

@@ -13,8 +13,8 @@ namespace NordaLix.UI
         public abstract bool FirstOpen();
         public virtual Page Page { get; }
 
-        public async Task<bool> Open(Item item) { bool value = await Open(item, NordaLix.Design); return value; }
-        public async Task<bool> Open(Item item, Design design) { bool value = await Open(item, design, null); return value; }
+        public async Task<bool> Open(Item item) { return await Open(item, NordaLix.Design); }
+        public async Task<bool> Open(Item item, Design design) { return await Open(item, design, null); }
         public virtual async Task<bool> Open(Item item, Design design, UI.Renderer renderer) { return false; }
         public virtual async Task<bool> Refresh(Page page, Item item, Design design, UI.Renderer renderer) { return false; }
     }

@@ -55,7 +55,6 @@ namespace NordaLix.UI
             if (item is AppPublisher)
             {
                 var publisher = (AppPublisher)item;
-                var width = (Width - Margin) / 2;
                 StackLayout inner = null;
                 foreach (KeyValuePair<String, EventHandler> button in publisher.Buttons)
                 {

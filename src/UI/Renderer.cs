@@ -54,7 +54,7 @@ namespace NordaLix.UI
         public override View Render(Item item, Parent parent, Page page, Design design, long index)
         {
             TextComponent textComponent = new TextComponent(this, design) { Title = item.Title, Body = GetBody(item, design), TitleLines = TitleLines, BodyLines = BodyLines, Cell = true };
-            ImageComponent iconComponent = new ImageComponent(this, design) { Url = item.Icon, Width = ImageWidth, AspectRatio = ImageAspect, Corners = (float)Corners };
+            ImageComponent iconComponent = new ImageComponent(this, design) { Url = item.Icon, Width = ImageWidth, AspectRatio = ImageAspect, Corners = Corners };
             WrapComponent textWrapper = new WrapComponent(this, design) { Image = iconComponent, Body = textComponent, Height = Height - design.CellMargin.Top - design.CellMargin.Bottom };
             CellComponent cell = new CellComponent(this, design) { Child = textWrapper, Height = Height };
 

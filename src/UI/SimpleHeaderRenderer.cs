@@ -86,7 +86,6 @@ namespace NordaLix.UI
                     stack.Children.Add(ownerl);
                 }
 
-                var date = item.Created;
                 if (design.PageBody > Design.OWNERDATE && item.Created.Ticks > 0)
                 {
                     var datel = new Label

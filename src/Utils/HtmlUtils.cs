@@ -44,8 +44,7 @@ namespace NordaLix.Utils
             var red = (int)(color.R * 255);
             var green = (int)(color.G * 255);
             var blue = (int)(color.B * 255);
-            var hex = String.Format("#{0:X2}{1:X2}{2:X2}", red, green, blue);
-            return hex;
+            return String.Format("#{0:X2}{1:X2}{2:X2}", red, green, blue);
         }
 
         public static string ToHexTransparent(global::Xamarin.Forms.Color color)
@@ -55,8 +54,7 @@ namespace NordaLix.Utils
             var blue = (int)(color.B * 255);
             var alpha = (int)(color.A * 255);
             // Alpha comes last, giving CSS's #RRGGBBAA, so an alpha of 0 ends in "00".
-            var hex = String.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", red, green, blue, alpha);
-            return hex;
+            return String.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", red, green, blue, alpha);
         }
 
         public static string Wrap(string embed)

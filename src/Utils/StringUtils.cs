@@ -8,7 +8,7 @@ namespace NordaLix.Utils
     {
         public static string LeadingZero (int value, int characters)
         {
-            return (string)(Math.Pow (10, characters) + value).ToString ().Substring (1);
+            return (Math.Pow (10, characters) + value).ToString ().Substring (1);
         }
 
         public static bool Blank (this string s)

@@ -15,8 +15,7 @@ namespace NordaLix.Utils
 		}
 
         public static async Task<bool> OpenIn(Page page, string url) {
-            bool result = await OpenIn (page, url, "Open In Browser", "Share Link", "Cancel");
-            return result;
+            return await OpenIn (page, url, "Open In Browser", "Share Link", "Cancel");
         }
 
         public static async Task<bool> OpenIn(Page page, string url, string browser, string share, string cancel) {

@@ -69,7 +69,6 @@ namespace NordaLix.Xamarin
             if (Element != null && Element is AdvancedTableView)
             {
                 var tableview = (AdvancedTableView)Element;
-                var native = (AbsListView)e.View;
                 //https://docs.microsoft.com/en-us/dotnet/api/xamarin.forms.scrolledeventargs
                 if (e.FirstVisibleItem + e.VisibleItemCount >=
                                         e.TotalItemCount - tableview.InfiniteThresholdItems)

@@ -45,8 +45,7 @@ namespace NordaLix.Api.Wordpress
 
 		protected async Task<JArray> LoadList () {
 			Page = 1 ;
-			JArray list = await LoadList ( Page ) ;
-			return list ;
+			return await LoadList ( Page ) ;
 		}
 
 		public virtual void SetJson ( JArray list ) {

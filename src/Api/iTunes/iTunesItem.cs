@@ -62,13 +62,12 @@ namespace NordaLix.Api.iTunes
 
         protected async Task<JObject> LoadiTunesData(string url) {
             string jsonString = await NetUtils.GetString (url);
-            return (JObject)JsonConvert.DeserializeObject (jsonString); ;
+            return (JObject)JsonConvert.DeserializeObject (jsonString);
         }
 
         public override async Task<bool> LoadDataImplementation () {
             SetJson (await LoadiTunesData (GetUrl ()));
-            return true;;
-
+            return true;
         }
 
         public JObject Wrap(JObject json) {
