@@ -307,10 +307,10 @@ namespace NordaLix
                 }
                 else // Search for prefixed default resource
                 {
-                    foreach(var ass in Assemblies)
+                    foreach(var assembly in Assemblies)
                     {
-                        if (url.StartsWith(ass.Key + "."))
-                            return ImageSource.FromResource(url, ass.Value);
+                        if (url.StartsWith(assembly.Key + "."))
+                            return ImageSource.FromResource(url, assembly.Value);
                     }
                 }
                     

@@ -264,9 +264,9 @@ namespace NordaLix.Api
 			IsLoading = true;
 			try
 			{
-				var x = await LoadDataImplementation();
+				var loaded = await LoadDataImplementation();
 				IsLoading = false;
-				return x;
+				return loaded;
 			}
 			catch (Exception e)
 			{
@@ -364,9 +364,9 @@ namespace NordaLix.Api
 			IsLoading = true;
 			try
 			{
-				var x = await GetNextChildrenImplementation();
+				var next = await GetNextChildrenImplementation();
 				IsLoading = false;
-				return x;
+				return next;
 			}
 			catch (Exception e)
 			{
@@ -484,8 +484,8 @@ namespace NordaLix.Api
 		{
 			get
 			{
-				var x = EmbedUrl;
-				if (!StringUtils.Blank(x)) return Utils.HtmlUtils.Iframe(x);
+				var url = EmbedUrl;
+				if (!StringUtils.Blank(url)) return Utils.HtmlUtils.Iframe(url);
 				return null;
 			}
 		}

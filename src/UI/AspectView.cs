@@ -12,8 +12,8 @@ namespace NordaLix.UI
         
         public View View { get; set; }
         protected double aspectratio;
-        protected double perecentagewidth;
-        protected double perecentageheight;
+        protected double percentagewidth;
+        protected double percentageheight;
 
         public double AspectRatio
         {
@@ -23,14 +23,14 @@ namespace NordaLix.UI
 
         public double PercentageWidth
         {
-            get => perecentagewidth;
-            set => perecentagewidth = value;
+            get => percentagewidth;
+            set => percentagewidth = value;
         }
 
         public double PercentageHeight
         {
-            get => perecentageheight;
-            set => perecentageheight = value;
+            get => percentageheight;
+            set => percentageheight = value;
         }
 
         public AspectView(View view)

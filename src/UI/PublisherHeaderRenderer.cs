@@ -58,11 +58,11 @@ namespace NordaLix.UI
                 StackLayout inner = null;
                 foreach (KeyValuePair<String, EventHandler> button in publisher.Buttons)
                 {
-                    var KeyButton = UIUtils.Button(button.Key, design);
-                    KeyButton.WidthRequest = 120;
-                    KeyButton.Margin = inner == null ? new Thickness(0, 0, Margin, 0) : new Thickness(Margin, 0, 0, 0);
-                    KeyButton.HorizontalOptions = inner == null ? LayoutOptions.StartAndExpand : LayoutOptions.EndAndExpand;
-                    KeyButton.Clicked += button.Value;
+                    var keyButton = UIUtils.Button(button.Key, design);
+                    keyButton.WidthRequest = 120;
+                    keyButton.Margin = inner == null ? new Thickness(0, 0, Margin, 0) : new Thickness(Margin, 0, 0, 0);
+                    keyButton.HorizontalOptions = inner == null ? LayoutOptions.StartAndExpand : LayoutOptions.EndAndExpand;
+                    keyButton.Clicked += button.Value;
                         
                     if (inner == null)
                     {
@@ -74,11 +74,11 @@ namespace NordaLix.UI
                             Margin = new Thickness(0, Margin, Margin, Margin)
                         };
                         stack.Children.Add(inner);
-                        inner.Children.Add(KeyButton);
+                        inner.Children.Add(keyButton);
                     }
                     else
                     {
-                        inner.Children.Add(KeyButton);
+                        inner.Children.Add(keyButton);
                         inner = null;
                     }
                 }

@@ -83,11 +83,11 @@ namespace NordaLix.UI
                 };
 
                 TableRoot root = new TableRoot();
-                bool threwCellContents = false;
+                bool hasHeader = false;
 
                     if (IsSearch)
                     {
-                        threwCellContents = true;
+                        hasHeader = true;
                         SearchBar search = new SearchBar
                         {
                             Placeholder = "Search...",
@@ -114,7 +114,7 @@ namespace NordaLix.UI
                             View view = renderer.Render(Item, Parent, Page, Design);
                             if (view != null)
                             {
-                                threwCellContents = true;
+                                hasHeader = true;
                                 view.HorizontalOptions = LayoutOptions.Fill;
                                 view.VerticalOptions = LayoutOptions.Start;
                                 layout.Children.Add(view);
@@ -146,7 +146,7 @@ namespace NordaLix.UI
 
                     AdvancedTableView mainView = new AdvancedTableView
                     {
-                        VerticalOptions = threwCellContents ? LayoutOptions.EndAndExpand : LayoutOptions.FillAndExpand,
+                        VerticalOptions = hasHeader ? LayoutOptions.EndAndExpand : LayoutOptions.FillAndExpand,
                         SeparatorVisibility = (ShowSeperators == -1 ? Design.SeparatorVisibility : (SeparatorVisibility)ShowSeperators),
                         HideBlankHeaders = true,
                         PullToRefresh = !IsSearch && !(Item is StaticItem),

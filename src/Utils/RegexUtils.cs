@@ -16,8 +16,8 @@ namespace NordaLix.Utils
 
         public static string HyperlinkEmails(string s)
         {
-            Regex x = new Regex(@"([\s]|^)([a-zA-Z_0-9.-]+\@[a-zA-Z_0-9.-]+\.\w+)(?=[\s]|$)", RegexOptions.Compiled | RegexOptions.IgnoreCase);
-            return x.Replace(s, @"$1<a href=""mailto:$2"">$2</a>");
+            Regex email = new Regex(@"([\s]|^)([a-zA-Z_0-9.-]+\@[a-zA-Z_0-9.-]+\.\w+)(?=[\s]|$)", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+            return email.Replace(s, @"$1<a href=""mailto:$2"">$2</a>");
         }
 
         public static string HyperlinkLinks(string s)

@@ -17,7 +17,7 @@ namespace NordaLix.Xamarin
 
         public event EventHandler<ScrolledEventArgs> InfiniteScroll;
 
-        public void TriggerInifiniteScroll(object sender, ScrolledEventArgs e)
+        public void TriggerInfiniteScroll(object sender, ScrolledEventArgs e)
         {
             InfiniteScroll?.Invoke(sender, e);
         }

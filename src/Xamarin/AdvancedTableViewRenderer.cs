@@ -2,7 +2,7 @@
  * Android renderer for AdvancedTableView that adds infinite scrolling and optional hidden
  * separators to the native ListView. When a new element is attached, it subscribes to the list's
  * Scroll event and may clear the divider height. Each scroll then checks whether the last visible
- * row is within InfiniteThresholdItems of the end and, if so, calls TriggerInifiniteScroll. Errors
+ * row is within InfiniteThresholdItems of the end and, if so, calls TriggerInfiniteScroll. Errors
  * during setup are written to the console rather than thrown.
  */
 using System;
@@ -37,11 +37,11 @@ namespace NordaLix.Xamarin
                         if (Control == null)
                             return;
 
-                        var tableviewX = (AdvancedTableView)tableview;
+                        var advancedTableView = (AdvancedTableView)tableview;
                         var native = Control;
 
-                        ScollEvents(tableviewX, native);
-                        HideSeprator(tableviewX, native);
+                        ScrollEvents(advancedTableView, native);
+                        HideSeparator(advancedTableView, native);
                     }
                 }
             }
@@ -51,7 +51,7 @@ namespace NordaLix.Xamarin
             }
         }
 
-        protected void ScollEvents(AdvancedTableView tableview, Android.Widget.ListView native)
+        protected void ScrollEvents(AdvancedTableView tableview, Android.Widget.ListView native)
         {
             try
             {
@@ -60,7 +60,7 @@ namespace NordaLix.Xamarin
             }
             catch (Exception ex)
             {
-                Console.WriteLine("AdvancedTableViewRenderer.ScollEvents " + ex.Message);
+                Console.WriteLine("AdvancedTableViewRenderer.ScrollEvents " + ex.Message);
             }
         }
 
@@ -76,13 +76,13 @@ namespace NordaLix.Xamarin
                     // Reached when the visible rows come within the threshold of the end: first
                     // visible 10, 5 visible, 20 total and a threshold of 5 gives 15 >= 15. It
                     // fires again on every later scroll event while this holds.
-                    tableview.TriggerInifiniteScroll(tableview,
+                    tableview.TriggerInfiniteScroll(tableview,
                                          new ScrolledEventArgs(e.View.ScrollX, e.View.ScrollY));
                 }
             }
         }
 
-        protected void HideSeprator(AdvancedTableView tableview, Android.Widget.ListView native)
+        protected void HideSeparator(AdvancedTableView tableview, Android.Widget.ListView native)
         {
             try
             {
@@ -97,7 +97,7 @@ namespace NordaLix.Xamarin
             }
             catch (Exception ex)
             {
-                Console.WriteLine("AdvancedTableViewRenderer.HideSeprator " + ex.Message);
+                Console.WriteLine("AdvancedTableViewRenderer.HideSeparator " + ex.Message);
             }
         }
     }

@@ -20,11 +20,11 @@ namespace NordaLix.Xamarin
         {
             // The cast throws InvalidCastException if any other ImageSource type reaches this
             // handler.
-            ApiImageSource GetImageSource = (ApiImageSource)imagesource;
-            ImageLoaderSourceHandler ImageSource = new ImageLoaderSourceHandler();
-            global::Xamarin.Forms.ImageSource ImageLoadResult = await GetImageSource.GetImageSource();
+            ApiImageSource apiImageSource = (ApiImageSource)imagesource;
+            ImageLoaderSourceHandler handler = new ImageLoaderSourceHandler();
+            ImageSource source = await apiImageSource.GetImageSource();
 
-            return await ImageSource.LoadImageAsync(ImageLoadResult, context, cancelationToken);
+            return await handler.LoadImageAsync(source, context, cancelationToken);
         }
     }
 }

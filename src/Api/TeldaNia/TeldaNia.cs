@@ -65,19 +65,19 @@ namespace NordaLix.Api.TeldaNia
 			
 			YouTube.YouTube.Init(YouTubeKey);
 
-			var FEATURED = new YouTubePlaylist(Featured)
+			var featuredList = new YouTubePlaylist(Featured)
 			{
 				Title = FeaturedName,
 				Icon = "icons8_star.png"
 			};
-			NordaLix.AddCellRenderer(new FeaturedCellRenderer(FEATURED));
-			var r = NordaLix.GetCellRenderer(typeof(IconCellRenderer)) as IconCellRenderer;
-			r.ImageAspect = 16.0 / 9.0;
+			NordaLix.AddCellRenderer(new FeaturedCellRenderer(featuredList));
+			var iconRenderer = NordaLix.GetCellRenderer(typeof(IconCellRenderer)) as IconCellRenderer;
+			iconRenderer.ImageAspect = 16.0 / 9.0;
 
 			Menu = new MasterItem(Title);
 			Menu.Title = Title;
 
-			Menu.AddChild(FEATURED);
+			Menu.AddChild(featuredList);
 			Menu.AddChild(new YouTubeRSSList("Latest", Latest)
 			{
 				Title = LatestName,
