@@ -20,7 +20,7 @@ namespace NordaLix.UI
 
         public override long CanRender(Item item, long index)
         {
-            return item is AppPublisher ? Priority : -1;
+            return item is AppPublisher ? Priority : NONE;
         }
 
         public override View GetHeaderView(Item item, Parent parent, Page page, Design design)

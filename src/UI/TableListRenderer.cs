@@ -6,7 +6,7 @@ namespace NordaLix.UI
 {
     public class TableListRenderer : ListRenderer
     {
-        public int ShowSeperators { get; set; } = -1;
+        public int ShowSeperators { get; set; } = Design.FROMDESIGN;
 
         public override View Render(Item item, Parent parent, Page page, Design design, long index)
         {

@@ -60,7 +60,7 @@ namespace NordaLix.UI
             }
         }
 
-        public int ShowSeperators { get; set; } = -1;
+        public int ShowSeperators { get; set; } = Design.FROMDESIGN;
 
         public TableViewComponent(Renderer renderer, Design design) : base(renderer, design)
         {
@@ -147,7 +147,7 @@ namespace NordaLix.UI
                     AdvancedTableView mainView = new AdvancedTableView
                     {
                         VerticalOptions = hasHeader ? LayoutOptions.EndAndExpand : LayoutOptions.FillAndExpand,
-                        SeparatorVisibility = (ShowSeperators == -1 ? Design.SeparatorVisibility : (SeparatorVisibility)ShowSeperators),
+                        SeparatorVisibility = (ShowSeperators == Design.FROMDESIGN ? Design.SeparatorVisibility : (SeparatorVisibility)ShowSeperators),
                         HideBlankHeaders = true,
                         PullToRefresh = !IsSearch && !(Item is StaticItem),
                         Intent = TableIntent.Settings,

@@ -14,7 +14,7 @@ namespace NordaLix.UI
                 return (3);
             }
 
-            return (-1);
+            return (NONE);
         }
 
         public override View Render(Item item, Parent parent, Page page, Design design, long index)

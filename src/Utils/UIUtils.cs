@@ -47,7 +47,7 @@ namespace NordaLix.Utils
                 Content = content
             };
             frame.AspectView.PercentageWidth = 100d;
-            frame.AspectView.AspectRatio = 1.7777777777777777;
+            frame.AspectView.AspectRatio = UI.AspectView.ASPECT_16BY9;
             return frame;
         }
 

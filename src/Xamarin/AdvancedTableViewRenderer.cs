@@ -87,8 +87,7 @@ namespace NordaLix.Xamarin
             try
             {
                 //separator visibility
-                if (tableview.SeparatorVisibility == SeparatorVisibility.None &&
-                    tableview.SeparatorVisibility == SeparatorVisibility.None)
+                if (tableview.SeparatorVisibility == SeparatorVisibility.None)
                 {
                     // Zero divider height hides the row dividers; other visibility settings leave
                     // the native default.

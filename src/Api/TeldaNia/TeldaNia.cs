@@ -72,7 +72,7 @@ namespace NordaLix.Api.TeldaNia
 			};
 			NordaLix.AddCellRenderer(new FeaturedCellRenderer(featuredList));
 			var iconRenderer = NordaLix.GetCellRenderer(typeof(IconCellRenderer)) as IconCellRenderer;
-			iconRenderer.ImageAspect = 16.0 / 9.0;
+			iconRenderer.ImageAspect = AspectView.ASPECT_16BY9;
 
 			Menu = new MasterItem(Title);
 			Menu.Title = Title;
