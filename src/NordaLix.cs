@@ -388,7 +388,7 @@ namespace NordaLix
         public static UI.NavParent Navigator(Item item)
         {
             UI.NavParent parent = new NavParent();
-            global::Xamarin.Forms.NavigationPage navigator = parent.Navigator;
+            NavigationPage navigator = parent.Navigator;
 
             if (item.Icon != null)
                 navigator.Icon = (FileImageSource)item.Icon;
@@ -438,24 +438,24 @@ namespace NordaLix
         }
     }
     
-    public class SwipeView : global::Xamarin.Forms.CarouselView
+    public class SwipeView : CarouselView
     {
-        public SwipeView(List<global::Xamarin.Forms.View> views)
+        public SwipeView(List<View> views)
         {
             this.ItemsSource = views;
             this.ItemTemplate = new SwipeViewTemplateSelector();
         }
     }
     
-    public class SwipeViewTemplateSelector : global::Xamarin.Forms.DataTemplateSelector
+    public class SwipeViewTemplateSelector : DataTemplateSelector
     {
-        protected override global::Xamarin.Forms.DataTemplate OnSelectTemplate (object item, global::Xamarin.Forms.BindableObject container)
+        protected override DataTemplate OnSelectTemplate (object item, BindableObject container)
         {
             Console.WriteLine(item.GetType());
-            return new global::Xamarin.Forms.DataTemplate (() => {
-                return new global::Xamarin.Forms.ViewCell
+            return new DataTemplate (() => {
+                return new ViewCell
                 {
-                    View = (global::Xamarin.Forms.View)item
+                    View = (View)item
                 };
             });
         }

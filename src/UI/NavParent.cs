@@ -124,7 +124,7 @@ namespace NordaLix.UI
         }
     }
     
-    public class PageRefreshNotifier : global::NordaLix.Xamarin.RefreshNotifier
+    public class PageRefreshNotifier : Xamarin.RefreshNotifier
     {
         protected NavParent Parent;
         protected ContentPage Page;

@@ -64,7 +64,7 @@ namespace NordaLix.UI
 
     public class TextComponent : Component
     {
-        public global::Xamarin.Forms.Label TitleLabel { get; set; }
+        public Label TitleLabel { get; set; }
         public Component BodyLabel { get; set; }
 
         public string Title { get; set; }
@@ -72,13 +72,13 @@ namespace NordaLix.UI
         public bool Cell { get; set; }
 
         // get 0 for auto or -1 for default
-        protected int titlelines = global::NordaLix.UI.Theme.Design.FROMDESIGN;
+        protected int titlelines = Design.FROMDESIGN;
 
         public int TitleLines
         {
             get
             {
-                if (titlelines != global::NordaLix.UI.Theme.Design.FROMDESIGN) // Priority to local lines set -> else -> Design set | Cell Style (smaller Text) | Title Style (Label Component)
+                if (titlelines != Design.FROMDESIGN) // Priority to local lines set -> else -> Design set | Cell Style (smaller Text) | Title Style (Label Component)
                     return titlelines;
                 
                 return Cell ? Design.CellTitleLines : Design.TitleLines;
@@ -86,13 +86,13 @@ namespace NordaLix.UI
             set { titlelines = value; }
         }
 
-        protected int bodylines = global::NordaLix.UI.Theme.Design.FROMDESIGN;
+        protected int bodylines = Design.FROMDESIGN;
 
         public int BodyLines
         {
             get
             {
-                if (bodylines != global::NordaLix.UI.Theme.Design.FROMDESIGN) // Priority to local lines set -> else -> Design set | Cell Style (smaller Text) | Body Style (Label Component)
+                if (bodylines != Design.FROMDESIGN) // Priority to local lines set -> else -> Design set | Cell Style (smaller Text) | Body Style (Label Component)
                     return bodylines;
                 
                 return Cell ? Design.CellBodyLines : Design.BodyLines;
@@ -102,15 +102,15 @@ namespace NordaLix.UI
 
         public bool Hyperlink { get; set; }
         public Parent Parent { get; set; }
-        public global::Xamarin.Forms.Font TitleFont { get; set; }
-        public global::Xamarin.Forms.Font BodyFont { get; set; }
+        public Font TitleFont { get; set; }
+        public Font BodyFont { get; set; }
 
         public TextComponent(Renderer renderer, Design design) : base(renderer, design)
         {
             TitleFont = Design.CellTitleFont;
             BodyFont = Design.CellBodyFont;
-            TitleLines = global::NordaLix.UI.Theme.Design.FROMDESIGN;
-            BodyLines = global::NordaLix.UI.Theme.Design.FROMDESIGN;
+            TitleLines = Design.FROMDESIGN;
+            BodyLines = Design.FROMDESIGN;
         }
 
         public static double DEFAULTLINEHEIGHT = 1.4;
@@ -127,7 +127,7 @@ namespace NordaLix.UI
 
         public override View CreateView()
         {
-            TitleLabel = new global::Xamarin.Forms.Label { Text = GetTitle(Title, Design), TextColor = Design.TitleColor, Font = TitleFont, FontFamily = Cell ? Design.CellTitleFontFamily : Design.TitleFontFamily };
+            TitleLabel = new Label { Text = GetTitle(Title, Design), TextColor = Design.TitleColor, Font = TitleFont, FontFamily = Cell ? Design.CellTitleFontFamily : Design.TitleFontFamily };
             SetLines(TitleLines, TitleLabel);
 
             BodyLabel = new LabelComponent(Renderer, Design) { Parent = Parent };
@@ -147,13 +147,13 @@ namespace NordaLix.UI
                 bodyLabel.HeightRequest = BodyLines * BodyFont.FontSize * DEFAULTLINEHEIGHT * Design.LineHeight;
             }
 
-            StackLayout textStack = new StackLayout { HorizontalOptions = global::Xamarin.Forms.LayoutOptions.StartAndExpand, VerticalOptions = global::Xamarin.Forms.LayoutOptions.StartAndExpand, BackgroundColor = Design.TextBackgroundColor, Padding = Design.TextMargin, Spacing = 0 };
+            StackLayout textStack = new StackLayout { HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.StartAndExpand, BackgroundColor = Design.TextBackgroundColor, Padding = Design.TextMargin, Spacing = 0 };
             textStack.Children.Add(TitleLabel);
             textStack.Children.Add(bodyLabel);
             return textStack;
         }
 
-        public static void SetLines(int lines, global::Xamarin.Forms.Label label)
+        public static void SetLines(int lines, Label label)
         {
             // -1 = default, 0 = auto
             if (lines > 0) // 1 Line WrapMode kills Visual Structure if cut off while templating
@@ -210,18 +210,18 @@ namespace NordaLix.UI
 
         public override View CreateView()
         {
-            global::Xamarin.Forms.View content;
+            View content;
             
             if (Utils.StringUtils.Blank(Url))
             {
-                content = new global::Xamarin.Forms.Frame { HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Fill, VerticalOptions = global::Xamarin.Forms.LayoutOptions.Fill, BackgroundColor = Color.Transparent, BorderColor = Color.Transparent };
+                content = new Frame { HorizontalOptions = LayoutOptions.Fill, VerticalOptions = LayoutOptions.Fill, BackgroundColor = Color.Transparent, BorderColor = Color.Transparent };
             }
             else
             {
-                content = new global::Xamarin.Forms.Image { HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Fill, VerticalOptions = global::Xamarin.Forms.LayoutOptions.Fill, Source = NordaLix.GetImage(Url), Aspect = Aspect.AspectFill, BackgroundColor = Color.Transparent };
+                content = new Image { HorizontalOptions = LayoutOptions.Fill, VerticalOptions = LayoutOptions.Fill, Source = NordaLix.GetImage(Url), Aspect = Aspect.AspectFill, BackgroundColor = Color.Transparent };
             }
             
-            AspectFrame aspectFrame = new AspectFrame { HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Start, VerticalOptions = global::Xamarin.Forms.LayoutOptions.Start, CornerRadius = Corners < 0 ? Design.ImageCorners : Corners, Padding = 0, Margin = 0, HasShadow = false, BackgroundColor = Color.Transparent, BorderColor = Color.Transparent, IsClippedToBounds = true, Content = content };
+            AspectFrame aspectFrame = new AspectFrame { HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start, CornerRadius = Corners < 0 ? Design.ImageCorners : Corners, Padding = 0, Margin = 0, HasShadow = false, BackgroundColor = Color.Transparent, BorderColor = Color.Transparent, IsClippedToBounds = true, Content = content };
             
             if (AspectRatio > 0)
                 aspectFrame.AspectView.AspectRatio = AspectRatio; // Use for Main Image
@@ -231,7 +231,7 @@ namespace NordaLix.UI
                 aspectFrame.AspectView.PercentageWidth = 100;
                 
                 if(AspectRatio == 0)
-                    content.VerticalOptions = global::Xamarin.Forms.LayoutOptions.FillAndExpand;
+                    content.VerticalOptions = LayoutOptions.FillAndExpand;
             
             }
             else if ((Width < 0) && (Height == 0)) // Auto Height (Parent size)
@@ -239,7 +239,7 @@ namespace NordaLix.UI
                 aspectFrame.AspectView.PercentageHeight = 100;
                 
                 if(AspectRatio == 0)
-                    content.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.FillAndExpand;
+                    content.HorizontalOptions = LayoutOptions.FillAndExpand;
             
             }
             else if (Width > 0) // Width set (Request)

@@ -30,7 +30,7 @@ namespace NordaLix.Api.TeldaNia
 		public Color BackgroundColor { get; set; } = BLANK;
 		public Color TitleColor { get; set; } = BLANK;
 		public bool Dark { get; set; }
-		public int Case { get; set; } = global::NordaLix.UI.Theme.Design.DEFAULT;
+		public int Case { get; set; } = Design.DEFAULT;
 		public string ApiKey { get; set; }
 		public string YouTubeKey { get; set; }
 		public List<TeldaNiaItem> Extras { get; set; } = new List<TeldaNiaItem>();
