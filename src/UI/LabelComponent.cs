@@ -21,11 +21,11 @@ namespace NordaLix.UI
                 Font = Design.BodyFont,
                 LineHeight = Design.LineHeight
             };
-            label.LinkClicked += NordaLixEvent;
+            label.LinkClicked += OnLinkClicked;
             return(label);
         }
 
-        private void NordaLixEvent(object sender, ClickedEventArgs e)
+        private void OnLinkClicked(object sender, ClickedEventArgs e)
         {
             if (Parent != null)
             {
